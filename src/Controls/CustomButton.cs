@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace PrivaVia.Controls
+{
+    public class CustomButton : Button
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace PrivaVia.Interface
+{
+    public interface IAppVersionAndBuild
+    {
+        string GetVersionNumber();
+        string GetBuildNumber();
+    }
+}

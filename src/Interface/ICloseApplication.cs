@@ -1,0 +1,7 @@
+namespace PrivaVia.Interface
+{
+    public interface ICloseApplication
+    {
+        void closeApplication();
+    }
+}

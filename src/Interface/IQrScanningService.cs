@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace PrivaVia.Interface
+{
+    public interface IQrScanningService
+    {
+        Task<ZXing.Result> ScanAsync();
+    }
+}
