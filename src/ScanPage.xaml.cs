@@ -33,9 +33,9 @@ namespace PrivaVia.View
                      var camerastatus = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Camera);
                     var s = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage);
 
-                    // Permissions are requested only when neither one is granted, and scanning
+                    // Permissions are requested when either one is not granted, and scanning
                     // needs both.
-                    if (camerastatus != PermissionStatus.Granted && s != PermissionStatus.Granted)
+                    if (camerastatus != PermissionStatus.Granted || s != PermissionStatus.Granted)
                     {
                         var result = await CrossPermissions.Current.RequestPermissionsAsync(new[] { Permission.Camera, Permission.Storage });
                         camerastatus = result[Permission.Camera];

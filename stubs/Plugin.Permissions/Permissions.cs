@@ -41,7 +41,7 @@ namespace Plugin.Permissions
             var results = new Dictionary<Permission, PermissionStatus>();
             foreach (var permission in permissions)
             {
-                if (!statuses.ContainsKey(permission))
+                if (!statuses.TryGetValue(permission, out var status) || status == PermissionStatus.Unknown)
                 {
                     statuses[permission] = PermissionStatus.Granted;
                 }

@@ -73,10 +73,16 @@ namespace PrivaVia.Tests
             try
             {
                 Assert.Contains("alert Camera Access Denied: Can not continue, try again [OK]", phone.Do("tap QR.jpg"));
+                phone.Do("OK");
+                CrossPermissions.Current.SetStatus(Permission.Camera, PermissionStatus.Granted);
+                CrossPermissions.Current.SetStatus(Permission.Storage, PermissionStatus.Unknown);
+                phone.Do("tap QR.jpg");
+                Assert.Contains("#Regnum REG0012", phone.Do("scan REG0012::Jane Wanjiru::78"));
             }
             finally
             {
                 CrossPermissions.Current.SetStatus(Permission.Camera, PermissionStatus.Granted);
+                CrossPermissions.Current.SetStatus(Permission.Storage, PermissionStatus.Granted);
             }
         }
 
