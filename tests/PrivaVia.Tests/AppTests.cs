@@ -76,8 +76,7 @@ namespace PrivaVia.Tests
                 phone.Do("OK");
                 CrossPermissions.Current.SetStatus(Permission.Camera, PermissionStatus.Granted);
                 CrossPermissions.Current.SetStatus(Permission.Storage, PermissionStatus.Unknown);
-                phone.Do("tap QR.jpg");
-                Assert.Contains("#Regnum REG0012", phone.Do("scan REG0012::Jane Wanjiru::78"));
+                Assert.Contains("#Regnum REG0012", ScanOnHome(phone, "REG0012::Jane Wanjiru::78"));
             }
             finally
             {
