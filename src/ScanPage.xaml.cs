@@ -66,7 +66,7 @@ namespace PrivaVia.View
 
                         // The registration number may be at most 10 characters after trimming, but
                         // it is stored untrimmed.
-                        if (trArr[0].ToString().Trim().Length > 10)
+                        if (trArr[0].Trim().Length > 10)
                         {
                             await DisplayAlert("BELNENEX Result QR Scanner", "Ensure it is a valid BELNENEX Result Slip, try again", "OK");
                             return;
@@ -75,9 +75,9 @@ namespace PrivaVia.View
                         StudentResult student = new StudentResult();
                         // Field order in the payload is registration number, then name, then
                         // score.
-                        student.regnumber = trArr[0].ToString();
-                        student.score = trArr[2].ToString();
-                        student.name = trArr[1].ToString();
+                        student.regnumber = trArr[0];
+                        student.score = trArr[2];
+                        student.name = trArr[1];
                         await Navigation.PushAsync(new ResultPage(student));
                     }
                     else if (camerastatus != PermissionStatus.Unknown && s != PermissionStatus.Unknown)

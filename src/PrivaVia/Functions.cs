@@ -9,6 +9,6 @@ namespace PrivaVia {
         /// Serializes with Newtonsoft defaults; null becomes the JSON literal null.
         /// </summary>
         internal static StringContent Stringify(object values) =>
-            new StringContent(JsonConvert.SerializeObject(values).ToString(), Encoding.UTF8, "application/json");
+            new StringContent(JsonConvert.SerializeObject(values), Encoding.UTF8, "application/json");
     }
 }

@@ -85,7 +85,7 @@ namespace PrivaVia.View.QR
                 }
                 catch (Exception ex)
                 {
-                    await DisplayAlert("Scanned QR Code",ex.Message.ToString(),"OK");
+                    await DisplayAlert("Scanned QR Code",ex.Message,"OK");
                 }
             }
 
@@ -165,7 +165,7 @@ namespace PrivaVia.View.QR
                         await DisplayAlert("Scanned QR Code", "Ensure it is a valid BELNENEX Result Slip or Admission Letter", "OK");
                         return;
                     }
-                    else if (getVal[0].ToString().Trim().Length>10)
+                    else if (getVal[0].Trim().Length>10)
                     {
                         await DisplayAlert("Scanned QR Code", "Ensure it is a valid BELNENEX Result Slip or Admission Letter", "OK");
                         return;
@@ -174,9 +174,9 @@ namespace PrivaVia.View.QR
                     // unset, a short code always opens NotificationDetailsPop.
                     Slip = new ResultSlip()
                     {
-                        RegNumber = getVal[0].ToString(),
-                        Score = getVal[2].ToString(),
-                        Names = getVal[1].ToString(),
+                        RegNumber = getVal[0],
+                        Score = getVal[2],
+                        Names = getVal[1],
                         Course = ""
                     };
                     // The details popup opens at once after a scan, without waiting for the user
@@ -211,7 +211,7 @@ namespace PrivaVia.View.QR
                     }
                     catch (Exception ex)
                     {
-                        await DisplayAlert("Scanned QR Code",ex.Message.ToString(),"OK");
+                        await DisplayAlert("Scanned QR Code",ex.Message,"OK");
                     }
 
                     
