@@ -38,9 +38,7 @@ namespace PrivaVia.View.QR
             var versionString = DependencyService.Get<IAppVersionAndBuild>().GetVersionNumber();
             var buildString = DependencyService.Get<IAppVersionAndBuild>().GetBuildNumber();
 
-            var finalString = $"Version: {versionString}";
-
-            lblVersion.Text = finalString;
+            lblVersion.Text = $"Version: {versionString}";
 
             NavigationPage.SetHasNavigationBar(this, false);
             AppTitle = "Scan code";
