@@ -31,23 +31,23 @@ namespace PrivaVia.View
                 try
                 {
                      var camerastatus = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Camera);
-                    var s = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage);
+                    var storagestatus = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage);
 
                     // Permissions are requested when either one is not granted, and scanning
                     // needs both.
-                    if (camerastatus != PermissionStatus.Granted || s != PermissionStatus.Granted)
+                    if (camerastatus != PermissionStatus.Granted || storagestatus != PermissionStatus.Granted)
                     {
                         var result = await CrossPermissions.Current.RequestPermissionsAsync(new[] { Permission.Camera, Permission.Storage });
                         camerastatus = result[Permission.Camera];
-                        s = result[Permission.Storage];
+                        storagestatus = result[Permission.Storage];
                     }
 
-                    if (camerastatus == PermissionStatus.Granted && s == PermissionStatus.Granted)
+                    if (camerastatus == PermissionStatus.Granted && storagestatus == PermissionStatus.Granted)
                     {
-                        var scander = DependencyService.Get<IQrScanningService>();
-                        var trScan = await scander.ScanAsync();
+                        var scanner = DependencyService.Get<IQrScanningService>();
+                        var scanResult = await scanner.ScanAsync();
                         // A null result means nothing was scanned, so nothing is parsed.
-                        if (trScan == null)
+                        if (scanResult == null)
                         {
                             await DisplayAlert("No result!", "No result found", "Ok");
                             return;
@@ -55,10 +55,10 @@ namespace PrivaVia.View
 
                         // The payload must be "reg::name::score". For example "REG1::NAME::SCORE"
                         // splits into 3 parts, and empty fields are kept.
-                        string[] trArr = trScan.Text.Split(new string[] { "::" }, StringSplitOptions.None);
+                        string[] fields = scanResult.Text.Split(new string[] { "::" }, StringSplitOptions.None);
                         // Exactly three fields are required, so a name that contains "::" is
                         // rejected.
-                        if (trArr.Length < 3 || trArr.Length > 3)
+                        if (fields.Length < 3 || fields.Length > 3)
                         {
                             await DisplayAlert("BELNENEX Result QR Scanner", "Ensure it is a valid BELNENEX Result Slip, try again", "OK");
                             return;
@@ -66,7 +66,7 @@ namespace PrivaVia.View
 
                         // The registration number may be at most 10 characters after trimming, but
                         // it is stored untrimmed.
-                        if (trArr[0].Trim().Length > 10)
+                        if (fields[0].Trim().Length > 10)
                         {
                             await DisplayAlert("BELNENEX Result QR Scanner", "Ensure it is a valid BELNENEX Result Slip, try again", "OK");
                             return;
@@ -75,12 +75,12 @@ namespace PrivaVia.View
                         StudentResult student = new StudentResult();
                         // Field order in the payload is registration number, then name, then
                         // score.
-                        student.regnumber = trArr[0];
-                        student.score = trArr[2];
-                        student.name = trArr[1];
+                        student.regnumber = fields[0];
+                        student.score = fields[2];
+                        student.name = fields[1];
                         await Navigation.PushAsync(new ResultPage(student));
                     }
-                    else if (camerastatus != PermissionStatus.Unknown && s != PermissionStatus.Unknown)
+                    else if (camerastatus != PermissionStatus.Unknown && storagestatus != PermissionStatus.Unknown)
                     {
                         //Permission Denied. Dot not have permission.
                         await DisplayAlert("Camera Access Denied", "Can not continue, try again", "OK");
