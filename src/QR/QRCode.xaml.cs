@@ -43,14 +43,14 @@ namespace PrivaVia.View.QR
             NavigationPage.SetHasNavigationBar(this, false);
             AppTitle = "Scan code";
             var tgr = new TapGestureRecognizer();
-            tgr.Tapped += TGR1_Tapped;
+            tgr.Tapped += TGR_Tapped;
             cv.GestureRecognizers.Add(tgr);
             img.GestureRecognizers.Add(tgr);
             skl.Touched += Skl_Touched;
 
         }
 
-        private async void TGR1_Tapped(object sender, EventArgs e)
+        private async void TGR_Tapped(object sender, EventArgs e)
         {
            
             using (UserDialogs.Instance.Loading("Please Wait"))
@@ -154,16 +154,16 @@ namespace PrivaVia.View.QR
                 else if (text?.Length < 150 || text?.Length>300)
                 {
                     
-                    var getVal = text.Split(new string[] { "::" }, StringSplitOptions.None);
+                    var fields = text.Split(new string[] { "::" }, StringSplitOptions.None);
                     // A short code must split on "::" into exactly three parts, read as
                     // registration number, names and score in that order; any other count is
                     // rejected before indexing.
-                    if (getVal.Length<3 || getVal.Length>3)
+                    if (fields.Length<3 || fields.Length>3)
                     {
                         await DisplayAlert("Scanned QR Code", "Ensure it is a valid BELNENEX Result Slip or Admission Letter", "OK");
                         return;
                     }
-                    else if (getVal[0].Trim().Length>10)
+                    else if (fields[0].Trim().Length>10)
                     {
                         await DisplayAlert("Scanned QR Code", "Ensure it is a valid BELNENEX Result Slip or Admission Letter", "OK");
                         return;
@@ -172,9 +172,9 @@ namespace PrivaVia.View.QR
                     // unset, a short code always opens NotificationDetailsPop.
                     Slip = new ResultSlip()
                     {
-                        RegNumber = getVal[0],
-                        Score = getVal[2],
-                        Names = getVal[1],
+                        RegNumber = fields[0],
+                        Score = fields[2],
+                        Names = fields[1],
                         Course = ""
                     };
                     // The details popup opens at once after a scan, without waiting for the user
@@ -192,17 +192,17 @@ namespace PrivaVia.View.QR
                         // tap.
                         GenericSlip = null;
                         Slip = null;
-                        var getDetails = await new Context().GetDetails(text.Trim());
+                        var details = await new Context().GetDetails(text.Trim());
 
                         // A lookup reply holding '|' is shown as generic fields; any other reply
                         // is parsed as a result slip.
-                        if (getDetails.Contains('|'))
+                        if (details.Contains('|'))
                         {
-                            GenericSlip = getDetails.Split('|');
+                            GenericSlip = details.Split('|');
                         }
                         else
                         {
-                            Slip = new Context().GetDetailAsSlip(getDetails);
+                            Slip = new Context().GetDetailAsSlip(details);
                         }
                         Skl_Touched(this, new EventArgs());
 
